@@ -33,7 +33,7 @@ public static class Scenes
             Inventory(menu, 1, root, "Stars", false, 1, 10, 1),
         };
         GameObject random = Obj("Random", menu.mainBonusPanel);
-        Label("Info", random);
+        Label("Info", random, "Random task");
         menu.randomTxt = Label("RandomTask", random);
         menu.randomClaimButton = Btn("ClaimRandom", random, null);
         menu.randomClaimButton.GetComponent<Button>().onClick.AddListener(() => menu.RandomClaimSystem(menu.randomClaimButton));
@@ -148,7 +148,7 @@ public static class Scenes
     static GameMenu.BonusInventory Inventory(GameMenu menu, int index, GameObject root, string name, bool isIncrement, int min, int max, int increment)
     {
         GameObject parent = Obj(name + "Mission", menu.mainBonusPanel);
-        Label("Info", parent);
+        Label("Info", parent, "Daily " + name);
         return new GameMenu.BonusInventory
         {
             Invent_Name = name, isIncrement = isIncrement, MinRange = min, MaxRange = max, Increment = increment,

@@ -11,11 +11,19 @@ static class Play
 {
     public static StringWriter Out;
 
-    /// <summary>A launch in the given scene, on a new PlayerPrefs file unless keepPrefs.</summary>
-    public static void Boot(int scene, bool keepPrefs = false)
+    /// <summary>A first launch in the given scene, on a new PlayerPrefs file that setup may fill.</summary>
+    public static void Boot(int scene, Action setup = null)
     {
+        PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+        setup?.Invoke();
+        Relaunch(scene);
+    }
+
+    /// <summary>A later launch: the PlayerPrefs are read again from their file.</summary>
+    public static void Relaunch(int scene)
+    {
+        PlayerPrefs.path = PlayerPrefs.path;
         Capture();
-        PlayerPrefs.path = keepPrefs ? PlayerPrefs.path : Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
         Program.Boot(scene);
     }
 
@@ -32,11 +40,21 @@ static class Play
 
     public static T Get<T>()
     {
-        return Engine.objects.SelectMany(g => g.GetComponents<T>()).First();
+        return Engine.objects.SelectMany(g => g.GetComponents<T>()).FirstOrDefault();
     }
 
     public static GameObject Obj(string name)
     {
         return Engine.objects.First(g => g.name == name);
+    }
+
+    public static bool Active(string name)
+    {
+        return Engine.objects.Any(g => g.name == name && g.activeInHierarchy);
+    }
+
+    public static string Text(string name)
+    {
+        return Obj(name).GetComponent<UnityEngine.UI.Text>().text;
     }
 }
