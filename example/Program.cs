@@ -65,7 +65,7 @@ public static class Program
                     break;
                 case "inspect":
                     foreach (Component c in Find(w[1], false).GetComponents<Component>().Where(c => !(c is Transform)))
-                        foreach (FieldInfo f in c.GetType().GetFields())
+                        foreach (FieldInfo f in c.GetType().GetFields().Where(f => !f.IsDefined(typeof(HideInInspector))))
                             Console.WriteLine(c.GetType().Name + "." + f.Name + " = " + Format(f.GetValue(c)));
                     break;
                 case "set":
