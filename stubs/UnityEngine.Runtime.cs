@@ -107,9 +107,8 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random generator = new System.Random();
-        static int currentSeed;
 
-        public static int seed { get { return currentSeed; } set { currentSeed = value; generator = new System.Random(value); } }
+        public static int seed { set { generator = new System.Random(value); } }
 
         /// <summary>min to max, leaving max out.</summary>
         public static int Range(int min, int max)
@@ -128,7 +127,6 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
