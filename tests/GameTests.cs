@@ -49,7 +49,7 @@ public class GameTests
         Play.Do("wait 5");
         Assert.Equal(10, Paid());
         Assert.Equal(10, PlayerPrefs.GetInt("TempDailyCoins", 0) + 10 * PlayerPrefs.GetInt("TempDailyStars", 0));
-        Assert.Matches("^You Have Got (10 Coins|1 Stars)$", Play.Obj("LevelUp").transform.FindChild("Text").GetComponent<Text>().text);
+        Assert.Matches("^You Have Got (10 Coins|1 Stars)$", Play.Popup());
         Assert.Equal(GameController_Race.GameMode.Playing, race.mode);
         Assert.Equal(2, Count("\\[speak\\]"));
         Play.Do("click Listen", "click Exit", "wait 1.1");
@@ -188,7 +188,7 @@ public class GameTests
         }
         Assert.Equal(25, PlayerPrefs.GetInt("TempDailyCoins", 0));
         Play.Do("wait 4.1");
-        Assert.Equal("Level 3 Completed", Play.Obj("LevelUp").transform.FindChild("Text").GetComponent<Text>().text);
+        Assert.Equal("Level 3 Completed", Play.Popup());
         Assert.Equal(5, Sequence(bonus).Length);
         Assert.Contains("interstitial shown", Play.Out.ToString());
     }

@@ -90,7 +90,7 @@ public class MenuTests
         Assert.Equal(10, PlayerPrefs.GetInt("UserLevel", 0));
         Assert.Equal("10", Play.Text("Exp"));
         Assert.Equal(Color.green, Play.Obj("Claim" + CurrentRange()).transform.parent.FindChild("Info").GetComponent<Text>().color);
-        Assert.Equal("You Have Got 10 EXP", Play.Obj("LevelUp").transform.FindChild("Text").GetComponent<Text>().text);
+        Assert.Equal("You Have Got 10 EXP", Play.Popup());
         Play.Do("click Bonus", "wait 0.1");
         Assert.DoesNotContain(Ranges, r => Play.Active("Claim" + r));
     }
@@ -109,7 +109,7 @@ public class MenuTests
         Assert.False(Play.Active("ClaimStars"));
         Assert.Equal(10, PlayerPrefs.GetInt("UserLevel", 0));
         Play.Do("wait 3.1");
-        Assert.Equal("You Have Got 10 Exp", Play.Obj("LevelUp").transform.FindChild("Text").GetComponent<Text>().text);
+        Assert.Equal("You Have Got 10 Exp", Play.Popup());
         Play.Do("click Bonus", "wait 0.1");
         Assert.False(Play.Active("ClaimStars"));
     }

@@ -57,4 +57,10 @@ static class Play
     {
         return Obj(name).GetComponent<UnityEngine.UI.Text>().text;
     }
+
+    /// <summary>The text of the scene's levelUp popup.</summary>
+    public static string Popup()
+    {
+        return Obj("LevelUp").transform.FindChild("Text").GetComponent<UnityEngine.UI.Text>().text;
+    }
 }
