@@ -12,7 +12,8 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-    public const float Step = 0.1f;
+    /// <summary>60 frames a second, as Unity's; a press lasts a tenth of a second.</summary>
+    public const float Step = 1f / 60, Press = 0.1f;
 
     public static void Main()
     {
@@ -47,18 +48,17 @@ public static class Program
                 case "click":
                     Button button = Find(w[1], true).GetComponent<Button>() ?? throw new ArgumentException(w[1] + " is no button");
                     button.onClick.Invoke();
-                    Engine.Frame(Step);
+                    Pass(Press);
                     break;
                 case "swipe":
                     SwipeOver(Find(w[1], true));
                     break;
                 case "key":
                     Engine.keys.Add(Enum.Parse<KeyCode>(w[1]));
-                    Engine.Frame(Step);
+                    Pass(Press);
                     break;
                 case "wait":
-                    for (int n = (int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) / Step); n > 0 && !Engine.quit; n--)
-                        Engine.Frame(Step);
+                    Pass(float.Parse(w[1], CultureInfo.InvariantCulture));
                     break;
                 case "show":
                     Show();
@@ -83,6 +83,13 @@ public static class Program
         {
             Console.WriteLine("cannot do that: " + e.Message);
         }
+    }
+
+    /// <summary>Runs the frames of that many simulated seconds.</summary>
+    static void Pass(float seconds)
+    {
+        for (int n = (int)Math.Round(seconds / Step); n > 0 && !Engine.quit; n--)
+            Engine.Frame(Step);
     }
 
     /// <summary>NAME, or NAME#k for the k-th of the objects so named, from 0.</summary>

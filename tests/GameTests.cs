@@ -95,9 +95,7 @@ public class GameTests
         Play.Do("click PlayAgain", "wait 2");
         Assert.Equal(1, Count("interstitial shown"));
         race.rightCount = 10;
-        // A skip deals its word over several frames; one more before that is done can leave no
-        // empty key for the next word, so the skips come a second apart.
-        Play.Do("click Skip", "wait 1", "click Skip", "wait 1", "click Skip", "wait 1", "click Skip", "wait 1");
+        Play.Do("click Skip", "click Skip", "wait 1", "click Skip", "click Skip", "wait 1");
         Assert.Equal(2, Count("interstitial shown"));
         Assert.Equal(0, race.rightCount);
         Assert.Equal(6, Count("\\[speak\\]"));
