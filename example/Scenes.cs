@@ -89,6 +89,7 @@ public static class Scenes
         GameController_Bonus c = Obj("GameController").AddComponent<GameController_Bonus>();
         GameObject root = Common(c, c.SetStartGame, c.PlayAgain, c.ListenToVoice, c.Exit);
         Btn("Replay", root, c.Replay);
+        Btn("Menu", root, () => c.LoadLevelAccordingToNumber(0));
         GameObject grid = Obj("Grid", root);
         c.gridButtons = new GameObject[9];
         for (int i = 1; i <= c.gridButtons.Length; i++)

@@ -215,5 +215,9 @@ public class GameTests
         Assert.Equal(2, PlayerPrefs.GetInt("Coins", 0));
         Play.Do("click Listen");
         Assert.Contains("[speak] " + digits[3], Play.Out.ToString());
+        Play.Do("click Menu", "wait 1.8");
+        Assert.Null(Play.Get<GameMenu>());
+        Play.Do("wait 0.2");
+        Assert.NotNull(Play.Get<GameMenu>());
     }
 }
