@@ -235,6 +235,8 @@ public class GameController_Bonus : MonoBehaviour
 			// Coins are awarded only once the last digit of the sequence is matched.
 			if (digits.Count <= 0) 
 			{
+				// Leaves Playing, so clicks and Replay wait until CheckResult sets the next mode.
+				mode = GameMode.Paused;
 				if (coinsText != null)
 				{
 					totalCoins+=5;
@@ -290,7 +292,7 @@ public class GameController_Bonus : MonoBehaviour
 	}
 	public void Replay()
 	{
-		if(mode != GameMode.Started && SwipeLevel.instance != null && SwipeLevel.instance.isOff)
+		if(mode == GameMode.Playing && SwipeLevel.instance != null && SwipeLevel.instance.isOff)
 		{
 			StartCoroutine (PlaySnd (buttonAudioSource, buttonClip, 0f));
 			

@@ -345,6 +345,7 @@ public class GameController_Race : MonoBehaviour
         for (int i = 0; i < totalButtons; i++) 
 		{
             placeButtons[i].GetComponent<AlphabetHolder>().SetAlphabetText(string.Empty, false, false);
+            placeButtons[i].GetComponent<AlphabetHolder>().sourceIndex = -1;
             placeButtons[i].gameObject.SetActive(false);
         }
     }
@@ -352,8 +353,8 @@ public class GameController_Race : MonoBehaviour
     private IEnumerator ActivatedOutputButtons() 
 	{
         yield return new WaitForSeconds(0.0f);
-        // The word must be strictly shorter than totalButtons. Otherwise no slot is shown.
-        if (actualWord.Length < totalButtons)
+        // The word must not be longer than totalButtons. Otherwise no slot is shown.
+        if (actualWord.Length <= totalButtons)
         {
             for (int i = 0; i < actualWord.Length; i++)
             {

@@ -52,6 +52,9 @@ public class GameTests
         Assert.Matches("^You Have Got (10 Coins|1 Stars)$", Play.Popup());
         Assert.Equal(GameController_Race.GameMode.Playing, race.mode);
         Assert.Equal(2, Count("\\[speak\\]"));
+        string keys = string.Concat(race.alphabets.Select(a => a.GetAlphabetText()));
+        Play.Do("swipe Slot#0");
+        Assert.Equal(keys, string.Concat(race.alphabets.Select(a => a.GetAlphabetText())));
         Play.Do("click Listen", "click Exit", "wait 1.1");
         Assert.Equal(3, Count("\\[speak\\]"));
         Assert.NotNull(Play.Get<GameMenu>());
@@ -182,6 +185,8 @@ public class GameTests
             int[] digits = round == 1 ? Sequence(bonus, "click Start") : Sequence(bonus);
             Assert.Equal(4, digits.Length);
             foreach (int d in digits) Play.Do("click Cell" + d);
+            Play.Do("click Cell" + digits[0]);
+            Assert.DoesNotContain("cannot do that", Play.Out.ToString());
             Assert.Equal(5 * round, PlayerPrefs.GetInt("Coins", 0));
         }
         Assert.Equal(25, PlayerPrefs.GetInt("TempDailyCoins", 0));
@@ -199,6 +204,8 @@ public class GameTests
         Play.Do("click Cell" + (digits[0] % 9 + 1), "wait 0.2");
         Assert.True(Play.Active("WrongPanel"));
         Assert.Equal(1, bonus.levelNumber);
+        Play.Do("click Replay", "wait 0.5", "click Cell1");
+        Assert.DoesNotContain("cannot do that", Play.Out.ToString());
         Assert.Equal(2, Sequence(bonus, "click PlayAgain").Length);
         Assert.False(Play.Active("WrongPanel"));
     }
@@ -207,7 +214,9 @@ public class GameTests
     public void BonusReplayCostsFiveCoinsWhenHeld()
     {
         GameController_Bonus bonus = StartBonus(7);
-        int[] digits = Sequence(bonus, "click Start");
+        int[] digits = Sequence(bonus, "click Start", "wait 2", "click Replay");
+        Assert.Equal(4, digits.Length);
+        Assert.Equal(7, PlayerPrefs.GetInt("Coins", 0));
         Play.Do("click Cell" + digits[0]);
         Assert.Equal(digits, Sequence(bonus, "click Replay"));
         Assert.Equal(2, PlayerPrefs.GetInt("Coins", 0));
