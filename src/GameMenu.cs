@@ -322,7 +322,7 @@ public class GameMenu : MonoBehaviour
                         }
 
                     }
-                    else if (bonusRange.HourTo == nowTime.Hours && bonusRange.MinuteTo >= nowTime.Minutes)
+                    else if (bonusRange.HourTo == nowTime.Hours && bonusRange.MinuteTo >= nowTime.Minutes && (tempDays > 0 || bonusRange.HourFrom > bonusActiveTime.Hour || bonusRange.HourTo < bonusActiveTime.Hour))
                     {
                         exists = true;
                         if (isExp) { bonusRange.ClaimButton.SetActive(true); }
@@ -443,8 +443,7 @@ public class GameMenu : MonoBehaviour
             string tempString = bi.Invent_Name.Substring(0, 1) + bi.Invent_Name.Substring(1, bi.Invent_Name.Length - 1);
             bi.Txt.text = PlayerPrefs.GetInt(tempString, 0).ToString("0000");
             bi.Value = PlayerPrefs.GetInt("Daily_" + tempString, -1);
-            // A value is rolled only when bonusText is set; bonusText is then written below
-            // regardless.
+            // A value is rolled and shown only when bonusText is set.
             if (bi.Value == -1)
             {
                 Debug.LogWarning("Generating");
@@ -462,7 +461,10 @@ public class GameMenu : MonoBehaviour
                     PlayerPrefs.SetInt("Daily_" + tempString, bi.Value);                   
                 }
             }
-            bi.bonusText.text = "Collect " + bi.Value + " " + tempString;
+            if (bi.bonusText != null)
+            {
+                bi.bonusText.text = "Collect " + bi.Value + " " + tempString;
+            }
         }
     }
     public void ClaimDailyBonus(GameObject button)

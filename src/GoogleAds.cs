@@ -52,9 +52,13 @@ public class GoogleAds : MonoBehaviour
     }
     public void ShowInterestial()
     {        
-        // A new interstitial is requested right after showing, since each one is shown once.
-        interstitial.Show();
-        RequestInterstitial();
+        // A new interstitial is requested right after showing, since each one is shown once; one
+        // still loading is kept.
+        if (interstitial.IsLoaded())
+        {
+            interstitial.Show();
+            RequestInterstitial();
+        }
     }
     private void RequestBanner()
     {
@@ -68,6 +72,10 @@ public class GoogleAds : MonoBehaviour
 
     private void RequestInterstitial()
     {
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(interestialID);
         AdRequest request = new AdRequest.Builder().Build();
         interstitial.LoadAd(request);

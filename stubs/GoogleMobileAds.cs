@@ -54,6 +54,16 @@ namespace GoogleMobileAds.Api
             ready = true;
         }
 
+        public bool IsLoaded()
+        {
+            return ready;
+        }
+
+        public void Destroy()
+        {
+            ready = false;
+        }
+
         public void Show()
         {
             if (ready)
