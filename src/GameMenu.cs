@@ -57,7 +57,6 @@ public class GameMenu : MonoBehaviour
     public GameObject profile;
     
     public GameObject tutorial;
-    int rnd = 0;
 
     
 	protected void Awake()
@@ -102,17 +101,13 @@ public class GameMenu : MonoBehaviour
 
     private void DoChangeDailyPrefs()//Auto review complete mission if new day is come
     {
-        string tempString = "";
         for (int i = 0; i < bonusInventory.Length; i++)
         {
-            // Substring(0,1) plus the remainder rebuilds the same name, so this throws for an
-            // empty Invent_Name.
-            tempString = bonusInventory[i].Invent_Name.Substring(0, 1) + bonusInventory[i].Invent_Name.Substring(1, bonusInventory[i].Invent_Name.Length - 1);
             PlayerPrefs.SetString("Daily", now.ToString());
             // -1 marks the daily target as not yet rolled; GetInventory rolls a fresh value when
             // it reads -1.
-            PlayerPrefs.SetInt("Daily_" + tempString, -1);
-            PlayerPrefs.SetInt("TempDaily" + tempString, -1);
+            PlayerPrefs.SetInt("Daily_" + bonusInventory[i].Invent_Name, -1);
+            PlayerPrefs.SetInt("TempDaily" + bonusInventory[i].Invent_Name, -1);
         }
         // Resetting both keys to -1 makes RandomBonus pick a new task and amount.
         PlayerPrefs.SetInt("Random", -1);
@@ -153,7 +148,7 @@ public class GameMenu : MonoBehaviour
         {
             PlayerPrefs.SetInt("FromStart", 0);
             //Play Intro
-            if (introPanel != null && introPanel != null)
+            if (introPanel != null)
             {
                 StartCoroutine(EnableObject(mainMenuPanel, introPanel.gameObject, 2));
             }
@@ -243,7 +238,6 @@ public class GameMenu : MonoBehaviour
         Debug.LogWarning(tempDays +" "+ tempHour + " " + tempMinute);
         if (rangeBonusTime.Length > 0)
         {
-            int index = 0;
             foreach (RangeBonusTime bonusRange in rangeBonusTime)
             {
                 if (isExp)
@@ -330,7 +324,6 @@ public class GameMenu : MonoBehaviour
                         Debug.LogWarning(bonusRange.HourFrom + " <-> " + bonusRange.HourTo + " , " + nowTime.Hours);
                     }
                 }
-                index++;
             }
         }
 
@@ -439,10 +432,8 @@ public class GameMenu : MonoBehaviour
                     bi.ClaimButton.SetActive(false);
                 }
             }
-            // Gives back the same name; reads the stored count under the plain inventory name.
-            string tempString = bi.Invent_Name.Substring(0, 1) + bi.Invent_Name.Substring(1, bi.Invent_Name.Length - 1);
-            bi.Txt.text = PlayerPrefs.GetInt(tempString, 0).ToString("0000");
-            bi.Value = PlayerPrefs.GetInt("Daily_" + tempString, -1);
+            bi.Txt.text = PlayerPrefs.GetInt(bi.Invent_Name, 0).ToString("0000");
+            bi.Value = PlayerPrefs.GetInt("Daily_" + bi.Invent_Name, -1);
             // A value is rolled and shown only when bonusText is set.
             if (bi.Value == -1)
             {
@@ -458,12 +449,12 @@ public class GameMenu : MonoBehaviour
                         int tempValue = (bi.MaxRange - bi.MinRange) / bi.Increment;
                         bi.Value = bi.MinRange + UnityEngine.Random.Range(0, tempValue) * bi.Increment;
                     }
-                    PlayerPrefs.SetInt("Daily_" + tempString, bi.Value);                   
+                    PlayerPrefs.SetInt("Daily_" + bi.Invent_Name, bi.Value);                   
                 }
             }
             if (bi.bonusText != null)
             {
-                bi.bonusText.text = "Collect " + bi.Value + " " + tempString;
+                bi.bonusText.text = "Collect " + bi.Value + " " + bi.Invent_Name;
             }
         }
     }
@@ -494,8 +485,7 @@ public class GameMenu : MonoBehaviour
     {
         if (Swipe.instance != null && Swipe.instance.isOff)
         {
-            string tempName = bonusInventory[index].Invent_Name.Substring(0, 1) + bonusInventory[index].Invent_Name.Substring(1, bonusInventory[index].Invent_Name.Length - 1);
-            int tempValue = PlayerPrefs.GetInt("Daily_" + tempName, -1);
+            int tempValue = PlayerPrefs.GetInt("Daily_" + bonusInventory[index].Invent_Name, -1);
             int tempValue1 = PlayerPrefs.GetInt("TempDaily" + bonusInventory[index].Invent_Name, 0);
 
             Debug.LogWarning(tempValue + " " + tempValue1);
@@ -533,8 +523,7 @@ public class GameMenu : MonoBehaviour
             }
         }
         yield return new WaitForSeconds(duration);
-        string strng = "You Have Got 10 Exp";
-        StartCoroutine(PopUpNotify(strng));
+        StartCoroutine(PopUpNotify("You Have Got 10 Exp"));
     }
     IEnumerator PopUpNotify(string str)
     {
