@@ -366,8 +366,8 @@ public class GameMenu : MonoBehaviour
             {
                 // Picks a multiple of Increment above MinRange: Min 10, Max 50, Increment 10 gives
                 // 4 steps, so values 10, 20, 30 or 40. Increment 0 divides by zero.
-                int tempValue = (bonusInventory[index].MaxRange - bonusInventory[index].MinRange) / bonusInventory[index].Increment;
-                randomInfo = bonusInventory[index].MinRange + UnityEngine.Random.Range(0, tempValue) * bonusInventory[index].Increment;
+                int steps = (bonusInventory[index].MaxRange - bonusInventory[index].MinRange) / bonusInventory[index].Increment;
+                randomInfo = bonusInventory[index].MinRange + UnityEngine.Random.Range(0, steps) * bonusInventory[index].Increment;
             }
             // Stored so the same task and amount survive restarts until claimed or reset by a new
             // day.
@@ -384,14 +384,14 @@ public class GameMenu : MonoBehaviour
     {
         if (Swipe.instance != null && Swipe.instance.isOff)
         {
-            int tempValue1 = PlayerPrefs.GetInt("Random", 0);
-            int tempValue2 = PlayerPrefs.GetInt("RandomInfo", 0);
+            int taskIndex = PlayerPrefs.GetInt("Random", 0);
+            int target = PlayerPrefs.GetInt("RandomInfo", 0);
             // Progress is read from "TempDaily<name>", which is reset to -1 on a new day; the
             // claim works only once progress reaches the target.
-            int tempValue = PlayerPrefs.GetInt("TempDaily" + bonusInventory[tempValue1].Invent_Name, 0);
+            int progress = PlayerPrefs.GetInt("TempDaily" + bonusInventory[taskIndex].Invent_Name, 0);
 
-            Debug.LogWarning(tempValue2 + " " + tempValue);
-            if (tempValue >= tempValue2)
+            Debug.LogWarning(target + " " + progress);
+            if (progress >= target)
             {               
                 if (button != null) { button.SetActive(false); }                
 
@@ -446,8 +446,8 @@ public class GameMenu : MonoBehaviour
                     }
                     else
                     {
-                        int tempValue = (bi.MaxRange - bi.MinRange) / bi.Increment;
-                        bi.Value = bi.MinRange + UnityEngine.Random.Range(0, tempValue) * bi.Increment;
+                        int steps = (bi.MaxRange - bi.MinRange) / bi.Increment;
+                        bi.Value = bi.MinRange + UnityEngine.Random.Range(0, steps) * bi.Increment;
                     }
                     PlayerPrefs.SetInt("Daily_" + bi.Invent_Name, bi.Value);                   
                 }
@@ -462,15 +462,15 @@ public class GameMenu : MonoBehaviour
     {
         if (Swipe.instance != null && Swipe.instance.isOff)
         {
-            int tempInt = PlayerPrefs.GetInt("UserLevel", 0);
-            tempInt += 10;
-            PlayerPrefs.SetInt("UserLevel", tempInt);
+            int exp = PlayerPrefs.GetInt("UserLevel", 0);
+            exp += 10;
+            PlayerPrefs.SetInt("UserLevel", exp);
             if (userExpTxt != null)
             {
-                userExpTxt.text = tempInt.ToString();
+                userExpTxt.text = exp.ToString();
                 if (userLevelTxt != null)
                 {
-                    userLevelTxt.text = (tempInt / 100).ToString();
+                    userLevelTxt.text = (exp / 100).ToString();
                 }
             }
             PlayerPrefs.SetString("expTimeLastLoggedIn", now.ToString());
@@ -485,13 +485,13 @@ public class GameMenu : MonoBehaviour
     {
         if (Swipe.instance != null && Swipe.instance.isOff)
         {
-            int tempValue = PlayerPrefs.GetInt("Daily_" + bonusInventory[index].Invent_Name, -1);
-            int tempValue1 = PlayerPrefs.GetInt("TempDaily" + bonusInventory[index].Invent_Name, 0);
+            int target = PlayerPrefs.GetInt("Daily_" + bonusInventory[index].Invent_Name, -1);
+            int progress = PlayerPrefs.GetInt("TempDaily" + bonusInventory[index].Invent_Name, 0);
 
-            Debug.LogWarning(tempValue + " " + tempValue1);
+            Debug.LogWarning(target + " " + progress);
             // The claim goes through only when progress under "TempDaily" meets the rolled daily
             // target.
-            if (tempValue1 >= tempValue)
+            if (progress >= target)
             {              
                 if (bonusInventory[index].ClaimButton != null) { bonusInventory[index].ClaimButton.SetActive(false); }
 
@@ -511,15 +511,15 @@ public class GameMenu : MonoBehaviour
     /// </summary>
     private IEnumerator ExpShowPopUp(float duration)
     {
-        int tempValue = PlayerPrefs.GetInt("UserLevel", 0);
-        tempValue += 10;
-        PlayerPrefs.SetInt("UserLevel", tempValue);
+        int exp = PlayerPrefs.GetInt("UserLevel", 0);
+        exp += 10;
+        PlayerPrefs.SetInt("UserLevel", exp);
         if (userExpTxt != null)
         {
-            userExpTxt.text = tempValue.ToString();
+            userExpTxt.text = exp.ToString();
             if (userLevelTxt != null)
             {
-                userLevelTxt.text = (tempValue / 100).ToString();
+                userLevelTxt.text = (exp / 100).ToString();
             }
         }
         yield return new WaitForSeconds(duration);
