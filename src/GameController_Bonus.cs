@@ -248,7 +248,7 @@ public class GameController_Bonus : MonoBehaviour
 					tempCoins+=5;
 					PlayerPrefs.SetInt("TempDailyCoins", tempCoins);
 					PlayerPrefs.SetString("Daily", System.DateTime.Now.ToString());
-					coinsText.text = totalCoins.ToString("0000")+string.Empty;
+					coinsText.text = totalCoins.ToString("0000");
 					PlayerPrefs.SetInt("Coins", totalCoins);
 				}
 				StartCoroutine (GetResultsToShow(true));
@@ -301,7 +301,7 @@ public class GameController_Bonus : MonoBehaviour
 			if (coinsText != null && totalCoins >= 5) 
 			{
 				totalCoins-=5;
-				coinsText.text = totalCoins.ToString("0000") + string.Empty;
+				coinsText.text = totalCoins.ToString("0000");
 				PlayerPrefs.SetInt("Coins", totalCoins);
 			}
 			mode = GameMode.Replay;
@@ -350,10 +350,10 @@ public class GameController_Bonus : MonoBehaviour
 		if (coinsText != null)
 		{
 			totalCoins = PlayerPrefs.GetInt("Coins", 0);
-			coinsText.text = totalCoins.ToString("0000")+string.Empty;
+			coinsText.text = totalCoins.ToString("0000");
 			// starsText is written whenever coinsText is set, so both must be assigned together.
 			totalStars = PlayerPrefs.GetInt("Stars", 0);
-			starsText.text = totalStars.ToString("0000")+string.Empty;
+			starsText.text = totalStars.ToString("0000");
 		}
 		yield return new WaitForSeconds (1f);
 		mode = GameMode.Showing;

@@ -295,7 +295,7 @@ public class GameController_Guess : MonoBehaviour
 						yield return new WaitForSeconds(1f);
 						
 					}
-					starsText.text = totalStars.ToString("0000")+string.Empty;
+					starsText.text = totalStars.ToString("0000");
 					PlayerPrefs.SetInt("Stars", totalStars);
 				}
 			}
@@ -328,7 +328,7 @@ public class GameController_Guess : MonoBehaviour
 						yield return new WaitForSeconds(1f);
 						
 					}
-					coinsText.text = totalCoins.ToString("0000")+string.Empty;
+					coinsText.text = totalCoins.ToString("0000");
 					PlayerPrefs.SetInt("Coins", totalCoins);
 				}
 			}
@@ -409,12 +409,12 @@ public class GameController_Guess : MonoBehaviour
 		if (coinsText != null)
 		{
 			totalCoins = PlayerPrefs.GetInt("Coins", 0);
-			coinsText.text = totalCoins.ToString("0000")+string.Empty;
+			coinsText.text = totalCoins.ToString("0000");
 		}
 		if (starsText != null)
 		{
 			totalStars = PlayerPrefs.GetInt("Stars", 0);
-			starsText.text = totalStars.ToString("0000")+string.Empty;
+			starsText.text = totalStars.ToString("0000");
 		}
 		yield return new WaitForSeconds (1f);
 		SetAnimatorViaCode (true);

@@ -252,7 +252,7 @@ public class GameController_Race : MonoBehaviour
                     }
                     if (timerText != null)
                     {
-                        timerText.text = Mathf.RoundToInt(timeBombTimer - tempTime).ToString() + string.Empty;
+                        timerText.text = Mathf.RoundToInt(timeBombTimer - tempTime).ToString();
                     }
                     // TimerFinished switches mode to EndResult right away. This stops later frames
                     // from counting the same timeout again.
@@ -537,7 +537,7 @@ public class GameController_Race : MonoBehaviour
                         yield return new WaitForSeconds(1.0f);
                     }
                     // The "0000" format pads to four digits, so 42 shows as "0042".
-                    starsText.text = totalStars.ToString("0000") + string.Empty;
+                    starsText.text = totalStars.ToString("0000");
                     PlayerPrefs.SetInt("Stars", totalStars);
                 }
             }
@@ -564,7 +564,7 @@ public class GameController_Race : MonoBehaviour
                         levelUp.gameObject.GetComponent<Animator>().SetTrigger("Close");
                         yield return new WaitForSeconds(1.0f);
                     }
-                    coinsText.text = totalCoins.ToString("0000") + string.Empty;
+                    coinsText.text = totalCoins.ToString("0000");
                     PlayerPrefs.SetInt("Coins", totalCoins);
                 }
             }
@@ -670,12 +670,12 @@ public class GameController_Race : MonoBehaviour
         if (coinsText != null)
         {
             totalCoins = PlayerPrefs.GetInt("Coins", 0);
-            coinsText.text = totalCoins.ToString("0000") + string.Empty;
+            coinsText.text = totalCoins.ToString("0000");
         }
         if (starsText != null)
         {
             totalStars = PlayerPrefs.GetInt("Stars", 0);
-            starsText.text = totalStars.ToString("0000") + string.Empty;
+            starsText.text = totalStars.ToString("0000");
         }
         yield return new WaitForSeconds(1.0f);
         SetAnimatorViaCode(true);

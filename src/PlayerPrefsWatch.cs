@@ -66,7 +66,7 @@ public class PlayerPrefsWatch : MonoBehaviour
 
                     else if (p.type == PlayerPrefsClass.Type.StringType)
                     {
-                        p.value = PlayerPrefs.GetString(p.key, "0").ToString();
+                        p.value = PlayerPrefs.GetString(p.key, "0");
                     }
                 }                
             }
