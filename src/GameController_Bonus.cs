@@ -83,7 +83,6 @@ public class GameController_Bonus : MonoBehaviour
 			}
 			i++;
 		}
-		i = 0;
 		
 		if (startPanel != null)
 			StartCoroutine (PanelStart ());

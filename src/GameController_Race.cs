@@ -131,7 +131,6 @@ public class GameController_Race : MonoBehaviour
             }
 
             //Dynamically Creating Placer Buttons
-            i = 0;
             placeButtons = new GameObject[totalButtons];
             for (int count = 0; count < totalButtons; count++)
             {
