@@ -43,7 +43,7 @@ public class GameController_Guess : MonoBehaviour
 	public AudioClip glassBreakAudioClip;
 	public GameObject levelUp;
 
-	float tempTime;
+	float elapsedTime;
 
 	int totalCoins;
 	int totalStars;
@@ -156,16 +156,16 @@ public class GameController_Guess : MonoBehaviour
 			// The countdown runs only while a word is on screen.
 			if (turn == ControlTurn.NonGenerate) 
 			{
-				tempTime += Time.deltaTime;
+				elapsedTime += Time.deltaTime;
 				if (progreeBar != null)
-					progreeBar.fillAmount = 1f - tempTime / timeBombTimer;
+					progreeBar.fillAmount = 1f - elapsedTime / timeBombTimer;
 				if (timerText != null) 
 				{
-					timerText.text = Mathf.RoundToInt(timeBombTimer - tempTime) + string.Empty;
+					timerText.text = Mathf.RoundToInt(timeBombTimer - elapsedTime) + string.Empty;
 				}
 				// TimerFinished sets the mode to EndResult before its first yield, so this branch
 				// fires only once per timeout.
-				if (tempTime >= timeBombTimer) 
+				if (elapsedTime >= timeBombTimer) 
 				{
 					wrongCount ++;
 					Debug.LogWarning ("Timer Finished");
@@ -223,7 +223,7 @@ public class GameController_Guess : MonoBehaviour
 		if(isSkip == true)
 			mode = GameMode.Playing;
 		// Clearing the elapsed time gives the next word a full timer.
-		tempTime = 0;
+		elapsedTime = 0;
 		userWord = string.Empty;
 	}
 	public void GetKeyboardButtonClickedEventCallback(int index)
@@ -265,20 +265,20 @@ public class GameController_Guess : MonoBehaviour
 			{
 				if (starsText != null)
 				{
-					int temp = 1;
+					int stars = 1;
 					int tempStars = PlayerPrefs.GetInt("TempDailyStars", 0);
 					// A negative stored daily tally is clamped to zero before the reward is added.
 					if(tempStars<0)
 					{
 						tempStars = 0;
 					}
-					tempStars += temp;
+					tempStars += stars;
 					
 					Debug.LogWarning(System.DateTime.Now.ToString());
 					
 					PlayerPrefs.SetInt("TempDailyStars", tempStars);
 					PlayerPrefs.SetString("Daily", System.DateTime.Now.ToString());
-					totalStars+=temp;
+					totalStars+=stars;
 					if (levelUp != null)
 					{
 						
@@ -286,7 +286,7 @@ public class GameController_Guess : MonoBehaviour
 						levelUp.gameObject.SetActive(false);
 						
 						levelUp.gameObject.SetActive(true);
-						levelUp.transform.FindChild("Text").GetComponent<Text>().text = "You Have Got "+temp+" Stars";
+						levelUp.transform.FindChild("Text").GetComponent<Text>().text = "You Have Got "+stars+" Stars";
 						// The word button animators are paused while the popup shows and resumed
 						// after the result.
 						SetAnimatorViaCode(false);

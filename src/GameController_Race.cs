@@ -91,7 +91,7 @@ public class GameController_Race : MonoBehaviour
     /// <summary>
     /// Seconds spent on the current word. It is reset to zero in ResetKeyboardAlphabet.
     /// </summary>
-    private float tempTime = 0.0f;
+    private float elapsedTime = 0.0f;
 
     private int totalCoins = 0;
     private int totalStars = 0;
@@ -242,20 +242,20 @@ public class GameController_Race : MonoBehaviour
                 }
                 if (turn == ControlTurn.NonGenerate)
                 {
-                    tempTime += Time.deltaTime;
+                    elapsedTime += Time.deltaTime;
                     if (progreeBar != null)
                     {
                         // Fill drains from 1 to 0 over the timer. With a 25 s timer, after 5 s the
                         // fill is 0.8 and the text shows 20.
-                        progreeBar.fillAmount = 1.0f - (tempTime / timeBombTimer);
+                        progreeBar.fillAmount = 1.0f - (elapsedTime / timeBombTimer);
                     }
                     if (timerText != null)
                     {
-                        timerText.text = Mathf.RoundToInt(timeBombTimer - tempTime).ToString();
+                        timerText.text = Mathf.RoundToInt(timeBombTimer - elapsedTime).ToString();
                     }
                     // TimerFinished switches mode to EndResult right away. This stops later frames
                     // from counting the same timeout again.
-                    if (tempTime >= timeBombTimer)
+                    if (elapsedTime >= timeBombTimer)
                     {
                         wrongCount++;
                         Debug.LogWarning("Timer Finished");
@@ -381,7 +381,7 @@ public class GameController_Race : MonoBehaviour
         {
             mode = GameMode.Playing;
         }
-        tempTime = 0.0f;
+        elapsedTime = 0.0f;
         userWord = string.Empty;
         currentIndexUser = 0;
         previousIndexUserList.Clear();
@@ -509,7 +509,7 @@ public class GameController_Race : MonoBehaviour
             {
                 if (starsText != null)
                 {
-                    int temp = 1;
+                    int stars = 1;
                     // The daily tally is clamped at zero before adding, so a negative stored value
                     // cannot lower the reward.
                     int tempStars = PlayerPrefs.GetInt("TempDailyStars", 0);
@@ -517,17 +517,17 @@ public class GameController_Race : MonoBehaviour
                     {
                         tempStars = 0;
                     }
-                    tempStars += temp;
+                    tempStars += stars;
                     PlayerPrefs.SetInt("TempDailyStars", tempStars);
                     PlayerPrefs.SetString("Daily", System.DateTime.Now.ToString());
-                    totalStars += temp;
+                    totalStars += stars;
                     if (levelUp != null)
                     {
                         // Toggling the popup off and on restarts its animation when it is already
                         // active.
                         levelUp.gameObject.SetActive(false);
                         levelUp.gameObject.SetActive(true);
-                        levelUp.transform.FindChild("Text").GetComponent<Text>().text = "You Have Got " + temp + " Stars";
+                        levelUp.transform.FindChild("Text").GetComponent<Text>().text = "You Have Got " + stars + " Stars";
                         // Key animators stay off while the popup shows and come back on after the
                         // result.
                         SetAnimatorViaCode(false);
