@@ -120,8 +120,7 @@ public class GameController_Guess : MonoBehaviour
 	{
 		TextAsset t1 = Resources.Load<TextAsset>(fileName);
 		// Lines are split on CRLF only, so each line of the vocab file becomes one candidate word.
-		var strings = System.Text.RegularExpressions.Regex.Split(t1.text, "\r\n");
-		return strings;
+		return System.Text.RegularExpressions.Regex.Split(t1.text, "\r\n");
 	}
 	void Update ()
 	{

@@ -318,15 +318,15 @@ public class GameController_Race : MonoBehaviour
             index = GetIndexOfUnique(index);
             alphabets[index].SetAlphabetText(ch[i].ToString(), true, false);
         }
-        string ss = string.Empty;
+        string letter = string.Empty;
         for (int i = 0; i < alphabets.Length; i++)
         {
             if (alphabets[i].GetAlphabetText() == string.Empty)
             {
                 // Fills the remaining keys with random lowercase letters. 0 + 97 gives 'a' and 25
                 // + 97 gives 'z'. Duplicates of the word's letters are possible.
-                ss = (char)(Random.Range(0, 26) + 97) + string.Empty;
-                alphabets[i].SetAlphabetText(ss, true, false);
+                letter = (char)(Random.Range(0, 26) + 97) + string.Empty;
+                alphabets[i].SetAlphabetText(letter, true, false);
             }
         }
         // Old slots are cleared and hidden before the new word's count is shown. Without this,
